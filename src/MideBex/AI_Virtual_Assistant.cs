@@ -31,7 +31,7 @@ namespace AI_Virtual_Assistant
         {
             try
             {
-                var client = new GitHubClient(new ProductHeaderValue("AI_Virtual_Assistant"));
+                var client = new GitHubClient(new ProductHeaderValue("AI_Virtual_Assistant"), new Uri(Environment.GetEnvironmentVariable("GITHUB_API_URL") ?? "https://api.github.com/"));
                 var releases = await client.Repository.Release.GetAll(owner, repo);
 
                 if (releases.Count > 0)
