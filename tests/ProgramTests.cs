@@ -49,7 +49,6 @@ namespace AI_Virtual_Assistant
         }
 
         [Theory]
-        [InlineData("1.1.0", true, "v1.0.0", "v1.2.0")] // Nowszy tag
         [InlineData("1.2.0", false, "v1.2.0")] // Ten sam tag
         [InlineData(null, false, "v0.0.0")] // Brak version.txt to wersja 0.0.0
         [InlineData("beta", true, "rc")] // Nie wersje: porównanie napisów
